@@ -30,7 +30,7 @@ namespace Sysato.ApiClient
                 // Host is read from CurrentValue on every call, so reloaded configuration applies
                 // to the next request; it is joined to the path as-is, so a trailing slash gives a
                 // double slash.
-                var res = await client.PostAsync(_options.CurrentValue.Host + "/excel/v1/export", form);
+                using var res = await client.PostAsync(_options.CurrentValue.Host + "/excel/v1/export", form);
 
                 // A non-success status throws before the body is read, so an error body is never
                 // returned as file bytes.
@@ -69,7 +69,7 @@ namespace Sysato.ApiClient
             using (var client = _httpClientFactory.CreateClient())
             {
 
-                var res = await client.PostAsync(_options.CurrentValue.Host + "/word/v1/export", form);
+                using var res = await client.PostAsync(_options.CurrentValue.Host + "/word/v1/export", form);
 
                 res.EnsureSuccessStatusCode();
 
