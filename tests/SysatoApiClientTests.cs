@@ -18,7 +18,6 @@ namespace Sysato.ApiClient.Tests
         {
             var configuration = new ConfigurationManager { ["joinmeopenapi:Host"] = "http://render" };
             var services = new ServiceCollection();
-            services.AddHttpClient();
             services.AddHttpClient("").ConfigurePrimaryHttpMessageHandler(() => this);
             services.AddSingleton<IJsonSerializer, SystemTextJsonSerializer>();
             services.Configure<SysatoOpenApiOptions>(configuration.GetSection("joinmeopenapi"));
