@@ -19,7 +19,6 @@ namespace Sysato.ApiClient
         {
             var form = new MultipartFormDataContent();
             form.Add(new StreamContent(new MemoryStream(templateFileBytes)), "template", "file.xlsx");
-            var jsonData = JsonSerializer.Serialize(data);
             // The data field is a JSON array with one object holding the data and the sheet name,
             // serialized through the injected serializer.
             var jObj = _jsonSerializer.Serialize(new[] { new { data, sheetName } });
