@@ -21,8 +21,8 @@ namespace Sysato.ApiClient
             form.Add(new StreamContent(new MemoryStream(templateFileBytes)), "template", "file.xlsx");
             // The data field is a JSON array with one object holding the data and the sheet name,
             // serialized through the injected serializer.
-            var jObj = _jsonSerializer.Serialize(new[] { new { data, sheetName } });
-            form.Add(new StringContent(jObj), "data");
+            var jsonData = _jsonSerializer.Serialize(new[] { new { data, sheetName } });
+            form.Add(new StringContent(jsonData), "data");
             using (var client = _httpClientFactory.CreateClient())
             {
 
