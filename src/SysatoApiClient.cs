@@ -41,15 +41,12 @@ namespace Sysato.ApiClient
 
         public async Task<byte[]> ExportPdfV1(byte[] templateFileBytes, object data)
         {
-            var exportType = "pdf";
-            return await ExportPdfOrWordV1(templateFileBytes, data, exportType);
-
+            return await ExportPdfOrWordV1(templateFileBytes, data, "pdf");
         }
 
         public async Task<byte[]> ExportWordV1(byte[] templateFileBytes, object data)
         {
-            var exportType = "word";
-            return await ExportPdfOrWordV1(templateFileBytes, data, exportType);
+            return await ExportPdfOrWordV1(templateFileBytes, data, "word");
         }
 
         /// <summary>
